@@ -234,7 +234,7 @@ public static class Host
     internal static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
     internal static List<Action> scenes;
     internal static int load = -1;
-    // Game time in seconds, at the start of the current frame.
+    // Game time in seconds: the length of the frames run so far.
     internal static double now;
     // The build index of the scene loaded last.
     public static int current;
