@@ -142,12 +142,12 @@ public void GetKey (GameObject gameObject , string message)
 
 public void NextLevel()
 {
-    GameObject levelController = GameObject.FindGameObjectWithTag("GameController");
-    GameController controller = levelController.GetComponent<GameController>();
+    GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
+    GameController controller = gameController.GetComponent<GameController>();
     controller.score = score;
     controller.currentLevel++;
     // Keeps the controller and its score alive across the scene load.
-    DontDestroyOnLoad(levelController);
+    DontDestroyOnLoad(gameController);
     // Build index equals level; past the last scene the game quits.
     if (controller.currentLevel < SceneManager.sceneCountInBuildSettings) {
         SceneManager.LoadSceneAsync(controller.currentLevel);
