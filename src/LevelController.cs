@@ -130,7 +130,6 @@ public void GetKey (GameObject gameObject , string message)
     private void SetLives(int lives)
 {
     this.lives = lives;
-    RectTransform lifeMeter = this.lifeMeter.GetComponent<RectTransform>();
     // Width scales with lives, for example two lives gives 256.
     lifeMeter.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, lives * 128);
     if (lives == 0)
@@ -165,7 +164,6 @@ private void Die ()
     if (lives == 0)
     {
         GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
-        GameController controller = gameController.GetComponent<GameController>();
         // Destroying the persistent controller resets score for a new game.
         Destroy(gameController);
         // Two-second delay lets the death particles play before reloading scene zero.
